@@ -1,0 +1,9 @@
+namespace SeldaNix.Logging.Core
+{
+    public enum ExceptionType
+    {
+        Generic,
+        Native,
+        JavaScript,
+    }
+}

@@ -1,0 +1,9 @@
+namespace SeldaNix.Logging.Interfaces
+{
+    /// <summary>
+    /// The logger the native packages write through.
+    /// </summary>
+    public interface ILoggerFacade : ILogger
+    {
+    }
+}

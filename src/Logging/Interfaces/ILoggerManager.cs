@@ -1,0 +1,7 @@
+namespace SeldaNix.Logging.Interfaces
+{
+    public interface ILoggerManager
+    {
+        ILoggerFacade LoggerFacade { get; }
+    }
+}
