@@ -1,0 +1,9 @@
+using SeldaNix.ApplicationCore.DTOs;
+
+namespace SeldaNix.ApplicationCore.Interfaces
+{
+    public interface IApplicationManager
+    {
+        ApplicationDetails AppDetails { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SeldaNix.ApplicationCore.Interfaces
+{
+    public interface IMenuManager
+    {
+    }
+}
