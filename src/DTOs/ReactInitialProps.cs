@@ -74,7 +74,7 @@ namespace SeldaNix.DTOs
         /// <returns>
         /// true if this instance [can serialize accessibility details]; otherwise, false.
         /// </returns>
-        public bool ShouldSerializAccessibilityDetails()
+        public bool ShouldSerializeAccessibilityDetails()
         {
             return this.AccessibilityDetails != null;
         }
