@@ -110,6 +110,8 @@ namespace SeldaNix.Managers
         /// <returns></returns>
         public static bool MigrateApplicationSettings()
         {
+            CheckSettings();
+
             // Item1 is the success flag and Item2 the error text. The text is logged only on
             // failure.
             Tuple<bool, string> resultCode = AppSettings.MigrateApplicationSettings(Properties.Settings.Default);
