@@ -6,6 +6,7 @@ using SeldaNix.Bootstrapper;
 using SeldaNix.Common.App.Config;
 using SeldaNix.Common.Interfaces;
 using SeldaNix.Diagnostics.Interfaces;
+using SeldaNix.DTOs;
 using SeldaNix.Exceptions;
 using SeldaNix.Interfaces;
 using SeldaNix.Logging;
@@ -269,11 +270,11 @@ namespace SeldaNix
         /// </summary>
         private CultureInfo GetLocale()
         {
-            if (Properties.Settings.Default.OverrideLocale)
+            if (SeldaNix.Properties.Settings.Default.OverrideLocale)
             {
                 isLocaleOverriden = true;
 
-                var overrideLocale = new CultureInfo(Properties.Settings.Default.OverrideLocaleValue);
+                var overrideLocale = new CultureInfo(SeldaNix.Properties.Settings.Default.OverrideLocaleValue);
                 Thread.CurrentThread.CurrentCulture = overrideLocale;
 
                 return overrideLocale;
@@ -287,11 +288,11 @@ namespace SeldaNix
         /// </summary>
         private CultureInfo GetLanguage()
         {
-            if (Properties.Settings.Default.OverrideLanguage)
+            if (SeldaNix.Properties.Settings.Default.OverrideLanguage)
             {
                 isLanguageOverriden = true;
 
-                var overrideLanguage = new CultureInfo(Properties.Settings.Default.OverrideLanguageValue);
+                var overrideLanguage = new CultureInfo(SeldaNix.Properties.Settings.Default.OverrideLanguageValue);
                 Thread.CurrentThread.CurrentUICulture = overrideLanguage;
 
                 return overrideLanguage;
@@ -347,7 +348,7 @@ namespace SeldaNix
             {
                 Dispatcher.InvokeAsync(() =>
                 {
-                    Shutdown((int)ApplicationExitCode.Restart);
+                    Shutdown((int)ApplicationExitCode.RestartRequested);
                 });
             });
 
@@ -390,7 +391,7 @@ namespace SeldaNix
             ShowExceptionMessage(ex);
 
             // Ensure app exists...
-            EntryPoint.ExitApplication((int)ApplicationExitCode.Exception);
+            EntryPoint.ExitApplication((int)ApplicationExitCode.UnhandledException);
         }
 
         private void ShowExceptionMessage(Exception ex)
@@ -399,11 +400,11 @@ namespace SeldaNix
 
             if (ex is ApplicationBundleException)
             {
-                message = Properties.Resources.ApplicationBundleException;
+                message = SeldaNix.Properties.Resources.ApplicationBundleException;
             }
             else
             {
-                message = Properties.Resources.UnhandledException;
+                message = SeldaNix.Properties.Resources.UnhandledException;
             }
 
             logger.Error($"An application exception occurred\n\r{ex}");
@@ -445,8 +446,8 @@ namespace SeldaNix
                 logger.Info($"Product Version: [{fileVersionInfo.ProductVersion}]");
 
                 // Only whether each key is set is logged, never the key value itself.
-                var codePushKey = Properties.Settings.Default.CodePushKey;
-                var hockeyAppKey = Properties.Settings.Default.HockeyAppKey;
+                var codePushKey = SeldaNix.Properties.Settings.Default.CodePushKey;
+                var hockeyAppKey = SeldaNix.Properties.Settings.Default.HockeyAppKey;
 
                 var codePushKeyState = string.IsNullOrEmpty(codePushKey) ? "not set" : "set";
                 var hockeyAppKeyState = string.IsNullOrEmpty(hockeyAppKey) ? "not set" : "set";

@@ -1,5 +1,6 @@
 using SeldaNix.Common.App.Config;
 using SeldaNix.Diagnostics.Managers;
+using SeldaNix.DTOs;
 using SeldaNix.Logging.Interfaces;
 using SeldaNix.Managers;
 using SeldaNix.Updater.DTOs;
@@ -48,7 +49,7 @@ namespace SeldaNix
             {
                 Logger.Info(
                     "Application instance is exiting because a pre-launch check/condition has failed...");
-                ExitApplication((int)ApplicationExitCode.PreLaunchCheckFail);
+                ExitApplication((int)ApplicationExitCode.ApplicationLaunchCheckFailure);
             }
 
             Logger.Info("Application instance is okay to launch...");
@@ -59,7 +60,7 @@ namespace SeldaNix
             {
                 Logger.Info(
                     "Application instance is exiting because another instance is already running...");
-                ExitApplication((int)ApplicationExitCode.AnotherInstanceRunning);
+                ExitApplication((int)ApplicationExitCode.ApplicationAlreadyRunning);
             }
 
             Logger.Info("Application instance is the first instance...");
@@ -74,7 +75,7 @@ namespace SeldaNix
             {
                 Logger.Info(
                     "Application instance is exiting because the async storage mutex could not be obtained...");
-                ExitApplication((int)ApplicationExitCode.AsyncStorageMutexFail);
+                ExitApplication((int)ApplicationExitCode.LocalStorageException);
             }
 
             // Storage migration runs only while the storage mutex is held, so no other process
@@ -83,7 +84,7 @@ namespace SeldaNix
             {
                 Logger.Info(
                     "Application instance is exiting because a first instance check/condition has failed...");
-                ExitApplication((int)ApplicationExitCode.FirstInstanceCheckFail);
+                ExitApplication((int)ApplicationExitCode.ApplicationStartupCheckFailure);
             }
 
             var app = new App(LoggerManager);
@@ -229,7 +230,7 @@ namespace SeldaNix
         private static void HandleException(Exception ex)
         {
             Logger.Error($"Application instance is exiting because of an unhandled exception\n\r{ex}");
-            ExitApplication((int)ApplicationExitCode.Exception);
+            ExitApplication((int)ApplicationExitCode.UnhandledException);
         }
 
         // Application/Domain exceptions...

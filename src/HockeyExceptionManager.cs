@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using SeldaNix.Common.App.Config;
 using SeldaNix.Interfaces;
+using SeldaNix.Logging;
 using SeldaNix.Logging.Attributes;
 using SeldaNix.Logging.Core;
 using SeldaNix.Logging.Interfaces;

@@ -1,5 +1,6 @@
 using SeldaNix.Common.App.Config;
 using SeldaNix.Exceptions;
+using SeldaNix.Logging;
 using SeldaNix.Logging.Attributes;
 using SeldaNix.Logging.Interfaces;
 using SeldaNix.ReactExtensions;

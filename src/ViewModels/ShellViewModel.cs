@@ -4,7 +4,6 @@ using System;
 using SeldaNix.ApplicationCore.Interfaces;
 using System.Windows;
 using SeldaNix.ApplicationCore.DTOs;
-using SeldaNix.ApplicationCore.Constants;
 using SeldaNix.ReactExtensions;
 
 namespace SeldaNix.ViewModels
