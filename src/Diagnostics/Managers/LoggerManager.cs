@@ -44,7 +44,7 @@ namespace SeldaNix.Diagnostics.Managers
                     File = fileName,
                     AppendToFile = true,
                     ImmediateFlush = configuration.AutoFlush,
-                    LockingModel = new FileAppender.MinimalLock(),
+                    LockingModel = new FileAppender.InterProcessLock(),
                     Layout = layout,
                 };
                 appender.ActivateOptions();
