@@ -85,18 +85,28 @@ namespace SeldaNix.Managers
             }
         }
 
+        /// <summary>
+        /// A first instance that does not answer, for example one that is shutting down, leaves
+        /// the arguments undelivered.
+        /// </summary>
         private static void SignalFirstInstance(string pipeName, IList<string> args)
         {
-            using (var client = new NamedPipeClientStream(".", pipeName, PipeDirection.Out))
+            try
             {
-                client.Connect(ConnectTimeoutMilliseconds);
-                using (var writer = new StreamWriter(client))
+                using (var client = new NamedPipeClientStream(".", pipeName, PipeDirection.Out))
                 {
-                    foreach (var arg in args)
+                    client.Connect(ConnectTimeoutMilliseconds);
+                    using (var writer = new StreamWriter(client))
                     {
-                        writer.WriteLine(arg);
+                        foreach (var arg in args)
+                        {
+                            writer.WriteLine(arg);
+                        }
                     }
                 }
+            }
+            catch (Exception ex) when (ex is TimeoutException || ex is IOException)
+            {
             }
         }
     }
