@@ -1,5 +1,7 @@
+using System.Configuration;
 using System.IO;
 using System.Threading;
+using SeldaNix.Common;
 using SeldaNix.Common.App.Config;
 using SeldaNix.Managers;
 using Xunit;
@@ -8,6 +10,17 @@ namespace SeldaNix.Tests
 {
     public class InstallUpdateTests
     {
+        private sealed class UpgradableSettings : ApplicationSettingsBase
+        {
+            [UserScopedSetting]
+            [DefaultSettingValue("True")]
+            public bool UpgradeRequired => (bool)this["UpgradeRequired"];
+        }
+
+        private sealed class SettingsWithoutUpgradeFlag : ApplicationSettingsBase
+        {
+        }
+
         [Fact]
         public void FirstRunIsTheLaunchWithTheSquirrelFirstRunFlag()
         {
@@ -41,6 +54,20 @@ namespace SeldaNix.Tests
             File.WriteAllText(Path.Combine(dataPath, "0.9.0", "storage", "state.json"), "{\"newest\":false}");
             Assert.True(InstallUpdateManager.MigrateStorage());
             Assert.Equal("{\"newest\":true}", File.ReadAllText(Path.Combine(current, "storage", "state.json")));
+        }
+
+        [Fact]
+        public void SettingsAreUpgradedOnceAndFailuresAreReported()
+        {
+            TestEnvironment.Initialize();
+            var settings = new UpgradableSettings();
+
+            Assert.True(AppSettings.MigrateApplicationSettings(settings).Item1);
+            Assert.False(settings.UpgradeRequired);
+
+            var failure = AppSettings.MigrateApplicationSettings(new SettingsWithoutUpgradeFlag());
+            Assert.False(failure.Item1);
+            Assert.Contains("UpgradeRequired", failure.Item2);
         }
     }
 }

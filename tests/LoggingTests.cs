@@ -43,15 +43,18 @@ namespace SeldaNix.Tests
                 logger.Info("below the level");
                 logger.Warn("a warning");
                 logger.Fatal("a fatal error");
+                new LazyLogger<LoggingTests>().Error("an error");
                 loggerManager.LoggerFacade.Error("from a package");
             }
 
             logger.Error("dropped: manager disposed");
             var lines = File.ReadAllLines(configuration.GenerateLoggingOutputFileName());
-            Assert.Equal(3, lines.Length);
+            Assert.Equal(4, lines.Length);
             Assert.EndsWith("WARN  Named - a warning", lines[0]);
             Assert.EndsWith("FATAL Named - a fatal error", lines[1]);
-            Assert.EndsWith("from a package", lines[2]);
+            Assert.EndsWith("ERROR LoggingTests - an error", lines[2]);
+            Assert.EndsWith("from a package", lines[3]);
+            Assert.Same(LogLevel.Info, LogLevel.Convert("verbose"));
         }
 
         [Fact]
