@@ -24,6 +24,8 @@ namespace SeldaNix.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Root);
             Environment.SetEnvironmentVariable("SELDANIX_CONFIGURATION_PATH", ConfigurationPath);
             ApplicationConstants.Initialize();
+            // xunit runs the tests in an application domain of their own, which is unloaded at the end.
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(Root, true);
         }
 
         public static void Initialize()
