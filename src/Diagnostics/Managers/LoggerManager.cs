@@ -80,8 +80,9 @@ namespace SeldaNix.Diagnostics.Managers
                 }
             }
 
+            // The repository stays, closed, so a logger still held by another thread drops its
+            // lines instead of failing.
             repository?.Shutdown();
-            repository = null;
         }
 
         private sealed class Log : ILoggerFacade
