@@ -95,7 +95,7 @@ namespace SeldaNix
             Logger.Info("Application is preparing to run...");
 
             app.InitializeComponent();
-            app.Run();
+            var exitCode = app.Run();
 
             // ReleaseAsyncStorageMutex is called again inside Deinitialize; the second call does
             // nothing because the field is null by then.
@@ -103,9 +103,16 @@ namespace SeldaNix
             Logger.Info("Application instance is exiting...");
 
             ReleaseAsyncStorageMutex();
-            Deinitialize(0);
+            Deinitialize(exitCode);
 
-            return 0;
+            // Everything this instance held is released first, so the new one starts as the first
+            // instance.
+            if (exitCode == (int)ApplicationExitCode.RestartRequested)
+            {
+                InstallUpdateManager.RestartApp();
+            }
+
+            return exitCode;
         }
 
         /// <summary>

@@ -17,8 +17,19 @@ namespace SeldaNix.ApplicationCore.Managers
 
         public ApplicationManager(Application application, ApplicationDetails appDetails)
         {
-            Application = application ?? throw new ArgumentNullException(nameof(application));
-            AppDetails = appDetails ?? throw new ArgumentNullException(nameof(appDetails));
+            if (application == null)
+            {
+                throw new ArgumentNullException(nameof(application), "Failed to create application manager");
+            }
+
+            Application = application;
+
+            if (appDetails == null)
+            {
+                throw new ArgumentNullException(nameof(appDetails), "Failed to create application manager");
+            }
+
+            AppDetails = appDetails;
         }
 
         public Application Application { get; }

@@ -17,7 +17,12 @@ namespace SeldaNix.ApplicationCore.Managers
 
         protected WindowManager(Window window)
         {
-            Window = window ?? throw new ArgumentNullException(nameof(window));
+            if (window == null)
+            {
+                throw new ArgumentNullException(nameof(window), "Failed to create window manager");
+            }
+
+            Window = window;
             menuManager = new Lazy<IMenuManager>(CreateMenuManager);
         }
 
