@@ -57,11 +57,12 @@ namespace SeldaNix
         }
 
         /// <summary>
-        /// Called when a later launch signals this instance. Always returns true, and the arguments
-        /// are handed on without the window being activated here.
+        /// Called when a later launch signals this instance. Always returns true; the window is
+        /// brought forward, then the arguments are handed on.
         /// </summary>
         public bool OnSecondInstanceSignalReceived(IList<string> args)
         {
+            ActivateInstance();
             ProcessSecondInstanceData(args);
             return true;
         }

@@ -17,6 +17,7 @@ namespace SeldaNix.Tests
             Assert.Equal(Path.Combine(ApplicationConstants.AppDirectory, "SeldaNix.exe"), ApplicationConstants.AppPath);
             Assert.Equal(ApplicationConstants.AppVersion.ToString(3), new Version(ApplicationConstants.ProductVersion).ToString());
             Assert.StartsWith(Path.Combine(TestEnvironment.Root, "SeldaNix"), ApplicationConstants.BaseDataPath);
+            Assert.True(TestEnvironment.DataFolderCreated);
             Assert.StartsWith(Path.Combine(TestEnvironment.Root, "SeldaNix"), ApplicationConstants.BaseLogPath);
             Assert.Equal(TestEnvironment.ConfigurationPath, ApplicationConstants.SeldaNixConfigurationPath);
         }

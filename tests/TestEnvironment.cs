@@ -18,12 +18,19 @@ namespace SeldaNix.Tests
 
         public static readonly string ConfigurationPath = Path.Combine(Root, "seldanix.json");
 
+        /// <summary>
+        /// Whether the data folder stood right after the constants were computed, before any test
+        /// wrote into it.
+        /// </summary>
+        public static readonly bool DataFolderCreated;
+
         static TestEnvironment()
         {
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Root);
             Environment.SetEnvironmentVariable("SELDANIX_CONFIGURATION_PATH", ConfigurationPath);
             ApplicationConstants.Initialize();
+            DataFolderCreated = Directory.Exists(ApplicationConstants.BaseDataPath);
             // xunit runs the tests in an application domain of their own, which is unloaded at the end.
             AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(Root, true);
         }

@@ -246,6 +246,9 @@ namespace SeldaNix.Bootstrapper
             }
 
             base.InitializeReactNativeHost();
+
+            // The host has started with the launch props, so the splash gives way to the UI.
+            ((ShellViewModel)Shell.DataContext).SplashVisibility = false;
         }
 
         protected override void DisposeNativePackages()

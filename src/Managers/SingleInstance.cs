@@ -7,6 +7,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using SeldaNix.Interfaces;
+using SeldaNix.Logging;
+using SeldaNix.Logging.Interfaces;
 
 namespace SeldaNix.Managers
 {
@@ -17,6 +19,8 @@ namespace SeldaNix.Managers
     public static class SingleInstance<TApplication> where TApplication : Application, ISingleInstanceApp
     {
         private const int ConnectTimeoutMilliseconds = 5000;
+
+        private static readonly ILogger Logger = new LazyLogger(nameof(SingleInstance<TApplication>));
 
         private static Mutex singleInstanceMutex;
         private static CancellationTokenSource listenerCancellation;
@@ -107,6 +111,7 @@ namespace SeldaNix.Managers
             }
             catch (Exception ex) when (ex is TimeoutException || ex is IOException)
             {
+                Logger.Error($"Failed to signal the first instance - {ex.Message}");
             }
         }
     }

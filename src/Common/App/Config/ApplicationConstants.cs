@@ -48,6 +48,7 @@ namespace SeldaNix.Common.App.Config
 
             var userDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppName);
             BaseDataPath = Path.Combine(userDataPath, "Data");
+            Directory.CreateDirectory(BaseDataPath);
             BaseLogPath = Path.Combine(userDataPath, "Logs");
             CrashDumpPath = Path.Combine(userDataPath, "Crash");
             BaseResourcePath = Path.Combine(AppDirectory, "ReactAssets");
