@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using SeldaNix.Common.Utilities;
 
 namespace SeldaNix.Common.App.Config
 {
@@ -48,7 +49,7 @@ namespace SeldaNix.Common.App.Config
 
             var userDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppName);
             BaseDataPath = Path.Combine(userDataPath, "Data");
-            Directory.CreateDirectory(BaseDataPath);
+            FileUtilities.CheckDirectoryExists(BaseDataPath, true);
             BaseLogPath = Path.Combine(userDataPath, "Logs");
             CrashDumpPath = Path.Combine(userDataPath, "Crash");
             BaseResourcePath = Path.Combine(AppDirectory, "ReactAssets");
