@@ -166,8 +166,16 @@ namespace SeldaNix
             // The mutex is created unowned and taken by WaitOne. It must be released on the same
             // thread that acquired it.
             asyncStorageMutex = new Mutex(false, "986CAE46-F47F-4C93-9375-EB7DB4C1D149");
-            if (asyncStorageMutex.WaitOne(TimeSpan.FromSeconds(15)))
+            try
             {
+                if (asyncStorageMutex.WaitOne(TimeSpan.FromSeconds(15)))
+                {
+                    return true;
+                }
+            }
+            catch (AbandonedMutexException)
+            {
+                // An instance that ended while holding the mutex has passed it on to this thread.
                 return true;
             }
 
@@ -178,9 +186,15 @@ namespace SeldaNix
 
         private static void ReleaseAsyncStorageMutex()
         {
-            // ReleaseMutex throws if the calling thread does not own the mutex, for example when
-            // this is reached from a crash handler running on another thread.
-            asyncStorageMutex?.ReleaseMutex();
+            try
+            {
+                asyncStorageMutex?.ReleaseMutex();
+            }
+            catch (ApplicationException)
+            {
+                // A crash handler on another thread does not own the mutex; the system releases it
+                // as abandoned when the process exits.
+            }
             asyncStorageMutex?.Dispose();
 
             asyncStorageMutex = null;

@@ -36,6 +36,7 @@ namespace SeldaNix.Tests
             var dataPath = ApplicationConstants.BaseDataPath;
             var current = Path.Combine(dataPath, ApplicationConstants.ProductVersion);
             Directory.CreateDirectory(Path.Combine(dataPath, "0.8.0"));
+            Directory.CreateDirectory(Path.Combine(dataPath, "logs.old"));
             Directory.CreateDirectory(Path.Combine(dataPath, "0.9.0", "storage"));
             File.WriteAllText(Path.Combine(dataPath, "0.9.0", "storage", "state.json"), "{\"newest\":true}");
 
@@ -49,6 +50,7 @@ namespace SeldaNix.Tests
             }
 
             Assert.False(Directory.Exists(Path.Combine(dataPath, "0.8.0")));
+            Assert.True(Directory.Exists(Path.Combine(dataPath, "logs.old")));
 
             // The current version's folder exists now, so nothing is copied again.
             File.WriteAllText(Path.Combine(dataPath, "0.9.0", "storage", "state.json"), "{\"newest\":false}");

@@ -169,7 +169,7 @@ namespace SeldaNix.Managers
                     using (StreamReader streamReader = File.OpenText(filePath))
                     {
                         var serializer = new JsonSerializer();
-                        return (Branding)serializer.Deserialize(streamReader, typeof(Branding));
+                        return (Branding)serializer.Deserialize(streamReader, typeof(Branding)) ?? new Branding();
                     }
                 }
                 else

@@ -72,10 +72,10 @@ namespace SeldaNix.Managers
                         // Data folders are named by version, such as "1.3.0".
                         return new Version(Path.GetFileName(x));
                     }
-                    catch (ArgumentException)
+                    catch (Exception)
                     {
-                        // A name rejected with ArgumentException counts as 0.0.0. It therefore
-                        // never wins as the source while any real version folder exists.
+                        // A name that is not a version, such as "logs.old", counts as 0.0.0. It
+                        // therefore never wins as the source while any real version folder exists.
                         return new Version("0.0.0");
                     }
                 });
