@@ -217,6 +217,11 @@ namespace SeldaNix
                 logger.Info("Start searching for running SeldaNix.Detector process...");
 
                 var processes = Process.GetProcessesByName("SeldaNix.Detector");
+                foreach (var process in processes)
+                {
+                    process.Dispose();
+                }
+
                 if (processes.Length > 0)
                 {
                     logger.Info("SeldaNix.Detector process found.");
@@ -238,7 +243,7 @@ namespace SeldaNix
                     logger.Info("Starting SeldaNix.Detector process.");
                     try
                     {
-                        Process.Start(detectorAppExe);
+                        Process.Start(detectorAppExe)?.Dispose();
                         logger.Info("SeldaNix.Detector process started.");
                     }
                     catch (Exception ex)

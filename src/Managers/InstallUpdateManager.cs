@@ -200,15 +200,17 @@ namespace SeldaNix.Managers
                     }
 
                     // The watcher is created before the delete. If the file still exists right
-                    // after File.Delete, the code can then block until the deletion is reported,
-                    // with no timeout.
-                    var watcher = new FileSystemWatcher(info.Directory.FullName, info.Name);
-                    File.Delete(configPath);
-                    result = true;
-
-                    if (File.Exists(configPath))
+                    // after File.Delete, the code waits until it is gone, checking again each
+                    // second so that a deletion reported before the wait began is not missed.
+                    using (var watcher = new FileSystemWatcher(info.Directory.FullName, info.Name))
                     {
-                        watcher.WaitForChanged(WatcherChangeTypes.Deleted);
+                        File.Delete(configPath);
+                        result = true;
+
+                        while (File.Exists(configPath))
+                        {
+                            watcher.WaitForChanged(WatcherChangeTypes.Deleted, 1000);
+                        }
                     }
                 }
             }

@@ -21,6 +21,8 @@ namespace SeldaNix.Views
         private readonly Window mainWindow;
         private readonly double dpi;
         private readonly bool scaleWindow;
+        private readonly double unscaledWidth;
+        private readonly double unscaledHeight;
         private readonly ILogger Logger = new LazyLogger<MainWindowMetrics>();
 
         public double XFactor { get; private set; }
@@ -65,6 +67,8 @@ namespace SeldaNix.Views
             this.scaleWindow = scaleWindow;
             Width = window.Width;
             Height = window.Height;
+            unscaledWidth = Width;
+            unscaledHeight = Height;
 
             Refresh();
         }
@@ -105,12 +109,12 @@ namespace SeldaNix.Views
             HorisontalBorderHeight = VerticalBorderWidth;
             CaptionHeight = Convert.ToInt32(physicalWindowHeight - physicalContentHeight - VerticalBorderWidth);
 
-            // Multiplies the stored size again on every call, so calling Refresh twice with
-            // scaling enabled compounds the factor.
+            // The size the window had at construction is scaled, so calling Refresh again gives
+            // the same size.
             if (scaleWindow)
             {
-                Width *= dpi;
-                Height *= dpi;
+                Width = unscaledWidth * dpi;
+                Height = unscaledHeight * dpi;
             }
 
             Logger.Trace(string.Format("Caption Height: {0} / Border Width: {1} / Scale X/Y {2}/{3}", CaptionHeight, VerticalBorderWidth, XFactor, YFactor));
