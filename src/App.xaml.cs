@@ -38,9 +38,9 @@ namespace SeldaNix
         private BlueBootstrapper bootstrapper;
 
         // Overrides (from app config file)
-        private bool isAppVersionOverriden;
-        private bool isLocaleOverriden;
-        private bool isLanguageOverriden;     
+        private bool isAppVersionOverridden;
+        private bool isLocaleOverridden;
+        private bool isLanguageOverridden;     
 
         /// <summary>
         /// The logger manager is required up front because the bootstrapper is built from it in
@@ -278,7 +278,7 @@ namespace SeldaNix
         {
             if (SeldaNix.Properties.Settings.Default.OverrideLocale)
             {
-                isLocaleOverriden = true;
+                isLocaleOverridden = true;
 
                 var overrideLocale = new CultureInfo(SeldaNix.Properties.Settings.Default.OverrideLocaleValue);
                 Thread.CurrentThread.CurrentCulture = overrideLocale;
@@ -296,7 +296,7 @@ namespace SeldaNix
         {
             if (SeldaNix.Properties.Settings.Default.OverrideLanguage)
             {
-                isLanguageOverriden = true;
+                isLanguageOverridden = true;
 
                 var overrideLanguage = new CultureInfo(SeldaNix.Properties.Settings.Default.OverrideLanguageValue);
                 Thread.CurrentThread.CurrentUICulture = overrideLanguage;
@@ -313,13 +313,13 @@ namespace SeldaNix
         /// </summary>
         private LocalizationDetails GetLocalizationDetails()
         {
-            var locationDetailsBuilder = new LocalizationDetailsBuilder();
-            locationDetailsBuilder.SetLocale(GetLocale());
-            locationDetailsBuilder.SetLocaleOverridden(isLocaleOverriden);
-            locationDetailsBuilder.SetLanguage(GetLanguage());
-            locationDetailsBuilder.SetLanguageOverridden(isLanguageOverriden);
+            var localizationDetailsBuilder = new LocalizationDetailsBuilder();
+            localizationDetailsBuilder.SetLocale(GetLocale());
+            localizationDetailsBuilder.SetLocaleOverridden(isLocaleOverridden);
+            localizationDetailsBuilder.SetLanguage(GetLanguage());
+            localizationDetailsBuilder.SetLanguageOverridden(isLanguageOverridden);
 
-            return locationDetailsBuilder.Build();
+            return localizationDetailsBuilder.Build();
         }
 
         private ApplicationDetails GetAppDetails()
@@ -331,8 +331,8 @@ namespace SeldaNix
             appDetailBuilder.SetAppLogPath(ApplicationConstants.BaseLogPath);
             appDetailBuilder.SetAppResourcePath(ApplicationConstants.BaseResourcePath);
             appDetailBuilder.SetAppVersion(GetAppVersion());
-            // isAppVersionOverriden is never set in this class, so this always passes false.
-            appDetailBuilder.SetAppVersionOverridden(isAppVersionOverriden);
+            // isAppVersionOverridden is never set in this class, so this always passes false.
+            appDetailBuilder.SetAppVersionOverridden(isAppVersionOverridden);
             appDetailBuilder.SetLocalizationDetails(GetLocalizationDetails());
             appDetailBuilder.SetIsBundleMode(true);
 
@@ -439,9 +439,9 @@ namespace SeldaNix
             {
                 var fileVersionInfo = ApplicationConstants.AppFileVersion;
 
-                var lad = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
-                var productLocation = fileVersionInfo.FileName.Contains(lad)
-                    ? fileVersionInfo.FileName.Replace(lad, "%LOCALAPPDATA%")
+                var localAppDataPath = Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                var productLocation = fileVersionInfo.FileName.Contains(localAppDataPath)
+                    ? fileVersionInfo.FileName.Replace(localAppDataPath, "%LOCALAPPDATA%")
                     : fileVersionInfo.FileName;
 
                 var currentWorkingDirectory = Directory.GetCurrentDirectory();

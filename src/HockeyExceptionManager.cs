@@ -44,9 +44,9 @@ namespace SeldaNix
         /// <summary>
         /// Initializes a new instance of the <see cref="HockeyExceptionManager"/> class.
         /// </summary>
-        /// <param name="bScheduleCrashUpload">if set to <c>true</c> [b schedule crash upload].</param>
+        /// <param name="scheduleCrashUpload">if set to <c>true</c>, uploads the crash reports a previous run left.</param>
         /// <exception cref="InvalidOperationException">Failed to create HockeyClient</exception>
-        public HockeyExceptionManager(bool bScheduleCrashUpload = false)
+        public HockeyExceptionManager(bool scheduleCrashUpload = false)
         {
             // Every Hockey call here needs the concrete HockeyClient type. Construction fails
             // outright if HockeyClient.Current is not one.
@@ -67,7 +67,7 @@ namespace SeldaNix
             // Unfortunately, the Hockey library does not intercept all unhandled exceptions that could occur,
             // so add another notification for all unhandled exceptions
             AppDomain.CurrentDomain.UnhandledException += OnCurrentDomainUnhandledException;
-            if (bScheduleCrashUpload)
+            if (scheduleCrashUpload)
             {
                 // The count is taken first, with a blocking wait, so it reflects the queue before
                 // the upload below starts sending.

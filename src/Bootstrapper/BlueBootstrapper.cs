@@ -288,22 +288,22 @@ namespace SeldaNix.Bootstrapper
         /// </summary>
         private SeldaNixConfiguration GetSeldaNixConfiguration()
         {
-            string bjnConfigFilePath = SeldaNix.Common.App.Config.ApplicationConstants.SeldaNixConfigurationPath;
+            string configFilePath = SeldaNix.Common.App.Config.ApplicationConstants.SeldaNixConfigurationPath;
 
             // IsNullOrWhiteSpace already covers the empty string, so either check alone would give
             // the same result.
-            if (string.IsNullOrEmpty(bjnConfigFilePath) || string.IsNullOrWhiteSpace(bjnConfigFilePath))
+            if (string.IsNullOrEmpty(configFilePath) || string.IsNullOrWhiteSpace(configFilePath))
             {
                 return null;
             }
 
-            logger.Info($"SeldaNix Configuration found at {bjnConfigFilePath}");
+            logger.Info($"SeldaNix Configuration found at {configFilePath}");
 
             // Any exception from opening or parsing the file, such as a missing file or bad JSON,
             // is logged and swallowed, and the method returns null.
             try
             {
-                using (var file = File.OpenText(bjnConfigFilePath))
+                using (var file = File.OpenText(configFilePath))
                 {
                     Newtonsoft.Json.JsonSerializer serializer = new Newtonsoft.Json.JsonSerializer();
                     var seldaNixConfig = serializer.Deserialize(file, typeof(SeldaNixConfiguration));
@@ -312,7 +312,7 @@ namespace SeldaNix.Bootstrapper
             }
             catch (Exception ex)
             {
-                logger.Error($"Failed to read SeldaNix configuration file {bjnConfigFilePath} - {ex}");
+                logger.Error($"Failed to read SeldaNix configuration file {configFilePath} - {ex}");
             }
 
             return null;

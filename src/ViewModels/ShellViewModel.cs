@@ -19,7 +19,7 @@ namespace SeldaNix.ViewModels
         /// The splash starts visible; setting SplashVisibility to false hides it once the UI is
         /// ready.
         /// </summary>
-        private bool isSplashVisibile = true;
+        private bool isSplashVisible = true;
 
         public ShellViewModel(IApplicationManager applicationManager, ReactNativeHost reactNativeHost)
         {
@@ -51,11 +51,11 @@ namespace SeldaNix.ViewModels
 
         public bool SplashVisibility
         {
-            get => isSplashVisibile;
+            get => isSplashVisible;
             // Change notification is raised on every set, even when the value is unchanged.
             set
             {
-                isSplashVisibile = value;
+                isSplashVisible = value;
                 NotifyPropertyChanged("SplashVisibility");
             }
         }

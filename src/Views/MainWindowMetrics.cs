@@ -33,7 +33,7 @@ namespace SeldaNix.Views
 
         public int VerticalBorderWidth { get; private set; }
 
-        public int HorisontalBorderHeight { get; private set; }
+        public int HorizontalBorderHeight { get; private set; }
 
         public double Width { get; private set; }
 
@@ -49,7 +49,7 @@ namespace SeldaNix.Views
         /// Physical pixels: scaled client height plus caption and one bottom border, e.g. 540 * 1.5
         /// + 45 + 8 = 863.
         /// </summary>
-        public int MinHeightDpiAdjusted { get { return Convert.ToInt32(minClientHeight * YFactor + CaptionHeight + HorisontalBorderHeight); } }
+        public int MinHeightDpiAdjusted { get { return Convert.ToInt32(minClientHeight * YFactor + CaptionHeight + HorizontalBorderHeight); } }
 
         /// <summary>
         /// Back to device-independent units for assigning Window.Width; 1456 / 1.5 rounds to 971.
@@ -106,7 +106,7 @@ namespace SeldaNix.Views
             // The side border is half the width difference. The bottom border is taken to be the
             // same size, so the caption is whatever height remains after one border.
             VerticalBorderWidth = Convert.ToInt32((physicalWindowWidth - physicalContentWidth) / 2.0);
-            HorisontalBorderHeight = VerticalBorderWidth;
+            HorizontalBorderHeight = VerticalBorderWidth;
             CaptionHeight = Convert.ToInt32(physicalWindowHeight - physicalContentHeight - VerticalBorderWidth);
 
             // The size the window had at construction is scaled, so calling Refresh again gives
