@@ -274,7 +274,7 @@ namespace SeldaNix
                 AppPath = ApplicationConstants.AppPath,
                 AppName = ApplicationConstants.AppFileName,
                 AppShortcut = ApplicationConstants.AppShortcut,
-                AppUpgradeCode = "{46113380-F9B9-4D59-BBF7-39333B26960A}"
+                AppUpgradeCode = SeldaNix.Config.InstallUpdateConfiguration.AppUpgradeCode
             };
 
             InstallUpdateManager.SetSettings(settings);
