@@ -241,23 +241,16 @@ namespace SeldaNix
             string userName = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
 
             if (string.IsNullOrWhiteSpace(userName))
-
             {
-
                 userName = Environment.MachineName;
-
             }
 
             if (string.IsNullOrWhiteSpace(userName))
-
             {
-
                 userName = HockeyUser;
-
             }
 
             hockeyUserName = userName;
-
             hockeyEmailAddress = HockeyEmail;
         }
 

@@ -131,7 +131,7 @@ namespace SeldaNix.Bootstrapper
         /// </summary>
         private void ValidateJavaScriptBundleFile(string bundleFilename)
         {
-            if (string.IsNullOrEmpty(bundleFilename) || string.IsNullOrWhiteSpace(bundleFilename))
+            if (string.IsNullOrWhiteSpace(bundleFilename))
             {
                 Logger.Error("The application bundle reference location is empty...");
                 throw new ApplicationBundleException("No application bundle was specified!");
@@ -207,12 +207,10 @@ namespace SeldaNix.Bootstrapper
             if (packages == null || packages.Count == 0)
                 return new List<IReactPackage>();
 
-            var packageList = packages
+            return packages
                 .Where(packageEntry => packageEntry?.Package != null)
                 .Select(packageEntry => packageEntry.Package)
                 .ToList();
-
-            return packageList;
         }
     }
 }

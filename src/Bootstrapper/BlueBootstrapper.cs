@@ -290,9 +290,7 @@ namespace SeldaNix.Bootstrapper
         {
             string configFilePath = SeldaNix.Common.App.Config.ApplicationConstants.SeldaNixConfigurationPath;
 
-            // IsNullOrWhiteSpace already covers the empty string, so either check alone would give
-            // the same result.
-            if (string.IsNullOrEmpty(configFilePath) || string.IsNullOrWhiteSpace(configFilePath))
+            if (string.IsNullOrWhiteSpace(configFilePath))
             {
                 return null;
             }
@@ -306,8 +304,7 @@ namespace SeldaNix.Bootstrapper
                 using (var file = File.OpenText(configFilePath))
                 {
                     Newtonsoft.Json.JsonSerializer serializer = new Newtonsoft.Json.JsonSerializer();
-                    var seldaNixConfig = serializer.Deserialize(file, typeof(SeldaNixConfiguration));
-                    return (SeldaNixConfiguration)seldaNixConfig;
+                    return (SeldaNixConfiguration)serializer.Deserialize(file, typeof(SeldaNixConfiguration));
                 }
             }
             catch (Exception ex)

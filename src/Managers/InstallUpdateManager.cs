@@ -184,10 +184,10 @@ namespace SeldaNix.Managers
                 {
                     configPath = exception.Filename;
                 }
-                else if ((exception.InnerException is ConfigurationErrorsException) &&
-                         !string.IsNullOrEmpty(((ConfigurationErrorsException)exception.InnerException).Filename))
+                else if (exception.InnerException is ConfigurationErrorsException innerException &&
+                         !string.IsNullOrEmpty(innerException.Filename))
                 {
-                    configPath = ((ConfigurationErrorsException)exception.InnerException).Filename;;
+                    configPath = innerException.Filename;
                 }
 
                 if (!string.IsNullOrEmpty(configPath) && File.Exists(configPath))

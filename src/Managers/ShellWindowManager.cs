@@ -131,7 +131,7 @@ namespace SeldaNix.Managers
         public override object SendCommand(string command, object commandParameter)
         {
             // Blank or whitespace-only commands are ignored and return null.
-            if (string.IsNullOrEmpty(command) || string.IsNullOrWhiteSpace(command))
+            if (string.IsNullOrWhiteSpace(command))
             {
                 return null;
             }
